@@ -159,6 +159,7 @@ public class snowboardControl : MonoBehaviour {
 				verticalSpeed = jumpSpeed + Mathf.Clamp(player_speed / 4,0,10);
 
 				jumping = true;
+				SendMessage("DidJump", SendMessageOptions.DontRequireReceiver);
 				
 			}
 		}
@@ -249,6 +250,7 @@ public class snowboardControl : MonoBehaviour {
 		if (grounded && jumping) {
 			// reset jumping state if character controller is grounded
 			jumping = false;
+			SendMessage("DidLand", SendMessageOptions.DontRequireReceiver);
 		}
 		
 	}

@@ -1,0 +1,6 @@
+// What kind of avatar a GUIController draws its controls for.
+public enum AvatarType {
+	Aircraft,
+	Skier,
+	Bobsled
+}
