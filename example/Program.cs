@@ -34,7 +34,7 @@ public static class Program
             case "frames": Host.Frames(int.Parse(rest)); break;
             case "hold": Host.Hold(rest); break;
             case "release": Host.Release(rest); break;
-            case "press": Host.Hold(rest); Host.Frame(); Host.Release(rest); break;
+            case "press": Host.Hold(rest); Host.Frame(); Host.Release(rest); Host.Frame(); break;
             case "axis": Host.SetAxis(rest.Substring(0, rest.LastIndexOf(' ')), Number(words.Last())); break;
             case "mouse": Host.MoveMouse(Number(words[1]), Number(words[2])); break;
             case "click":
@@ -42,6 +42,7 @@ public static class Program
                 Host.SetMouseButton(0, true);
                 Host.Frame();
                 Host.SetMouseButton(0, false);
+                Host.Frame();
                 break;
             case "rightmouse": Host.SetMouseButton(1, rest == "on"); break;
             case "send":

@@ -60,7 +60,7 @@ public static class Scenes
         slope.transform.rotation = Quaternion.Euler(20, 0, 0);
         slope.AddComponent<BoxCollider>();
         Place("Tower", new Vector3(0, 40, 60), new Vector3(20, 70, 20)).AddComponent<BoxCollider>();
-        Place("Wall", new Vector3(-100, 10, 60), new Vector3(40, 10, 4)).AddComponent<BoxCollider>();
+        Place("Wall", new Vector3(-100, 5, 60), new Vector3(40, 20, 10)).AddComponent<BoxCollider>();
 
         GameObject camera = Place("Main Camera", new Vector3(0, 65, -100), Vector3.one);
         camera.tag = "MainCamera";
@@ -174,7 +174,7 @@ public static class Scenes
         menu.sceneLabel = new GameObject("SceneLabel").AddComponent<UILabel>();
         menu.otherSceneLabels = new[] { new GameObject("MapLabel").AddComponent<UILabel>(), new GameObject("MenuLabel").AddComponent<UILabel>() };
 
-        var splash = menu.gameObject.AddComponent<SplashScreen>();
+        var splash = new GameObject("Splash").AddComponent<SplashScreen>();
         splash.splashScreen = Texture("splash", 1920, 1080);
         splash.progressBar = Texture("progress_bar", 545, 12);
         splash.progressBar_Overlay = Texture("progress_bar_overlay", 545, 12);

@@ -24,6 +24,7 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly HashSet<string> thrown = new HashSet<string>();
         static string pendingScene;
         static int frameCount, fixedCount, endCount;
 
@@ -37,6 +38,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             routines.Clear();
             pendingScene = null;
+            thrown.Clear();
             frameCount = fixedCount = endCount = 0;
             webPlayer = false;
             string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
@@ -220,7 +222,10 @@ namespace UnityEngine
             }
             catch (TargetInvocationException ex)
             {
-                Debug.LogException(ex.InnerException);
+                // Printed once for each place it is thrown from, as the engine's console collapses repeats.
+                Exception e = ex.InnerException;
+                if (thrown.Add(e.GetType().Name + e.StackTrace?.Split('\n')[0]))
+                    Host.Print("Exception", e.GetType().Name + " in " + b.GetType().Name + "." + name + ": " + e.Message);
             }
             return true;
         }
