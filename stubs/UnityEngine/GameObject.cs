@@ -48,6 +48,7 @@ namespace UnityEngine
                 foreach (MonoBehaviour b in GetComponentsInChildren<MonoBehaviour>())
                     if (b.enabled) Host.Send(b, "OnDisable", null);
             activeSelf = value;
+            Host.version++;
             if (value && inScene) Host.Awaken(this);
         }
 
@@ -63,6 +64,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(componentType);
             c.gameObject = this;
             components.Add(c);
+            Host.version++;
             if (c is MonoBehaviour b && inScene && activeInHierarchy) Host.Awaken(b);
             return c;
         }

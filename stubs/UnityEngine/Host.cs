@@ -41,6 +41,7 @@ namespace UnityEngine
             thrown.Clear();
             frameCount = fixedCount = endCount = 0;
             webPlayer = false;
+            Random.InitState(1);
             string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
             for (int i = 0; i < 32; i++) layerNames[i] = i < builtIn.Length ? builtIn[i] : "";
             Time.Reset();
@@ -79,11 +80,32 @@ namespace UnityEngine
             return go;
         }
 
-        public static IEnumerable<GameObject> SceneObjects()
+        // Bumped whenever objects or components come, go, move in the hierarchy or change activity,
+        // so the lists below are only rebuilt then.
+        internal static int version;
+        static int cachedVersion = -1;
+        static readonly Dictionary<Type, object> cache = new Dictionary<Type, object>();
+
+        public static IEnumerable<GameObject> SceneObjects() { return Cached<GameObject>(); }
+
+        static List<T> Cached<T>() where T : Object
         {
-            var all = new List<GameObject>();
-            foreach (GameObject g in roots.ToArray()) Collect(g.transform, all);
-            return all;
+            if (cachedVersion != version)
+            {
+                cache.Clear();
+                cachedVersion = version;
+            }
+            if (cache.TryGetValue(typeof(T), out object list)) return (List<T>)list;
+            var found = new List<T>();
+            if (typeof(T) == typeof(GameObject))
+                foreach (GameObject g in roots.ToArray()) Collect(g.transform, (List<GameObject>)(object)found);
+            else
+                foreach (GameObject g in SceneObjects())
+                    if (g.activeInHierarchy)
+                        foreach (Component c in g.components)
+                            if (c is T t && !c.destroyed) found.Add(t);
+            cache[typeof(T)] = found;
+            return found;
         }
 
         static void Collect(Transform t, List<GameObject> all)
@@ -93,19 +115,11 @@ namespace UnityEngine
             foreach (Transform c in t) Collect(c, all);
         }
 
-        // Components of type T on active objects of the running scene.
-        public static List<T> Active<T>() where T : Component
-        {
-            var found = new List<T>();
-            foreach (GameObject g in SceneObjects())
-                if (g.activeInHierarchy)
-                    foreach (Component c in g.components)
-                        if (c is T t && !c.destroyed) found.Add(t);
-            return found;
-        }
+        // Components of type T on active objects of the running scene; the list must not be changed.
+        public static List<T> Active<T>() where T : Component { return Cached<T>(); }
 
-        internal static void AddRoot(GameObject g) { if (rootSet.Add(g)) roots.Add(g); }
-        internal static void RemoveRoot(GameObject g) { if (rootSet.Remove(g)) roots.Remove(g); }
+        internal static void AddRoot(GameObject g) { if (rootSet.Add(g)) roots.Add(g); version++; }
+        internal static void RemoveRoot(GameObject g) { if (rootSet.Remove(g)) roots.Remove(g); version++; }
         internal static bool IsRoot(GameObject g) { return rootSet.Contains(g); }
 
         public static void Print(string kind, object message)
@@ -369,6 +383,7 @@ namespace UnityEngine
                 Send(b, "OnDestroy", null);
             }
             c.destroyed = true;
+            version++;
         }
 
         #endregion

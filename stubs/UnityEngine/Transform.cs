@@ -46,6 +46,7 @@ namespace UnityEngine
             else Host.RemoveRoot(gameObject);
             parentTransform = newParent;
             if (newParent != null) newParent.children.Add(this);
+            Host.version++;
         }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
