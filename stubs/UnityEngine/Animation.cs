@@ -22,8 +22,6 @@ namespace UnityEngine
     public struct AnimatorStateInfo
     {
         public int nameHash { get; internal set; }
-        public int fullPathHash { get { return nameHash; } }
-        public bool IsName(string name) { return Animator.StringToHash(name) == nameHash; }
     }
 
     public class Animator : Behaviour
@@ -49,7 +47,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0f; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {

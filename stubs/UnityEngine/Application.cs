@@ -65,11 +65,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Print("Log", message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Host.Print("Warning", message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Host.Print("Error", message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { Host.Print("Exception", exception); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
@@ -90,7 +87,6 @@ namespace UnityEngine
             return File.Exists(file) ? new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) } : null;
         }
 
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     // Layer names come from the host's table: the engine's built-in layers and the project's own.

@@ -7,34 +7,17 @@ using System.Globalization;
 
 namespace UnityEngine
 {
-    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
-
     public class GUIStyleState
     {
         public Color textColor = Color.black;
-        public Texture2D background;
     }
 
     public class GUIStyle
     {
         public Font font;
         public int fontSize;
-        public FontStyle fontStyle;
         public TextAnchor alignment;
-        public bool wordWrap;
         public GUIStyleState normal = new GUIStyleState();
-
-        public GUIStyle() { }
-
-        public GUIStyle(GUIStyle other)
-        {
-            font = other.font;
-            fontSize = other.fontSize;
-            fontStyle = other.fontStyle;
-            alignment = other.alignment;
-            wordWrap = other.wordWrap;
-            normal = new GUIStyleState { textColor = other.normal.textColor, background = other.normal.background };
-        }
     }
 
     public static class GUI
@@ -109,7 +92,6 @@ namespace UnityEngine
         public static void Box(Rect position, string text) { Record("Box", text, position); }
         public static void Box(Rect position, string text, GUIStyle style) { Record("Box", text, position); }
         public static void DrawTexture(Rect position, Texture image) { Record("Texture", image == null ? "null" : image.name, position); }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }
     }
 
     public sealed class GUILayoutOption

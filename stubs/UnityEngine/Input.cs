@@ -81,16 +81,12 @@ namespace UnityEngine
 
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
         public static bool GetButton(string buttonName) { return buttonsNow.Contains(buttonName); }
-        public static bool GetButtonDown(string buttonName) { return buttonsNow.Contains(buttonName) && !buttonsBefore.Contains(buttonName); }
         public static bool GetButtonUp(string buttonName) { return !buttonsNow.Contains(buttonName) && buttonsBefore.Contains(buttonName); }
         public static bool GetKey(KeyCode key) { return keysNow.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysNow.Contains(key) && !keysBefore.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !keysNow.Contains(key) && keysBefore.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(ToKey(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(ToKey(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(ToKey(name)); }
         public static bool GetMouseButton(int button) { return mouseNow[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseNow[button] && !mouseBefore[button]; }
-        public static bool GetMouseButtonUp(int button) { return !mouseNow[button] && mouseBefore[button]; }
     }
 }

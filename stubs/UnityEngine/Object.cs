@@ -36,11 +36,6 @@ namespace UnityEngine
             return Clone(original, position, rotation);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Clone(original, position, rotation);
-        }
-
         public static void Destroy(Object obj) { Host.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Host.Destroy(obj, t); }
 
@@ -50,14 +45,7 @@ namespace UnityEngine
         {
             if (IsNull(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType());
-                CopyFields(original, copy, new Dictionary<Object, Object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneTree(source, map);
             foreach (var pair in map)

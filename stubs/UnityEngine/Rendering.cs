@@ -86,7 +86,6 @@ namespace UnityEngine
         }
 
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-        public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
         public Color32[] GetPixels32() { return Array.ConvertAll(pixels, c => (Color32)c); }
         public void SetPixels32(Color32[] colors) { pixels = Array.ConvertAll(colors, c => (Color)c); }
         public void Apply() { }
@@ -96,7 +95,6 @@ namespace UnityEngine
     {
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
         public float aspect { get { return Screen.width / (float)Screen.height; } }
 
         // The first enabled camera tagged MainCamera.
@@ -131,7 +129,5 @@ namespace UnityEngine
 
     public class Font : Object
     {
-        public Font() { }
-        public Font(string name) { this.name = name; }
     }
 }

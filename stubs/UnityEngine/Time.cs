@@ -4,37 +4,30 @@ namespace UnityEngine
 {
     public static class Time
     {
-        static double now, fixedNow, levelStart, unscaled;
+        static double now, fixedNow, levelStart;
         static float frameDelta;
         static bool inFixedStep;
 
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-        public static int frameCount;
 
         public static float time { get { return (float)(inFixedStep ? fixedNow : now); } }
-        public static float fixedTime { get { return (float)fixedNow; } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
-        public static float unscaledTime { get { return (float)unscaled; } }
-        public static float realtimeSinceStartup { get { return (float)unscaled; } }
         public static float timeSinceLevelLoad { get { return (float)((inFixedStep ? fixedNow : now) - levelStart); } }
 
         internal static void Reset()
         {
-            now = fixedNow = levelStart = unscaled = 0;
+            now = fixedNow = levelStart = 0;
             frameDelta = 0f;
             inFixedStep = false;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
-            frameCount = 0;
         }
 
         internal static void LevelLoaded() { levelStart = now; }
 
         internal static void BeginFrame(float realDelta)
         {
-            frameCount++;
-            unscaled += realDelta;
             frameDelta = realDelta * timeScale;
             now += frameDelta;
         }
