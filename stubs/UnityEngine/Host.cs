@@ -35,6 +35,7 @@ namespace UnityEngine
         {
             roots.Clear();
             rootSet.Clear();
+            version++;
             pendingDestroy.Clear();
             routines.Clear();
             pendingScene = null;
@@ -60,6 +61,7 @@ namespace UnityEngine
             foreach (GameObject g in roots.ToArray()) DestroyNow(g);
             roots.Clear();
             rootSet.Clear();
+            version++;
             pendingDestroy.Clear();
             routines.Clear();
             Application.loadedLevelName = name;
@@ -167,11 +169,6 @@ namespace UnityEngine
             }
         }
 
-        static List<MonoBehaviour> Behaviours()
-        {
-            return Active<MonoBehaviour>().FindAll(b => b.enabled);
-        }
-
         // Start runs before a behaviour's first FixedUpdate or Update, after every Awake.
         static void RunStarts()
         {
@@ -179,7 +176,7 @@ namespace UnityEngine
             while (any)
             {
                 any = false;
-                foreach (MonoBehaviour b in Behaviours())
+                foreach (MonoBehaviour b in Active<MonoBehaviour>())
                 {
                     if (b.started || b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
                     b.started = any = true;
@@ -190,7 +187,7 @@ namespace UnityEngine
 
         static void Call(string message)
         {
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in Active<MonoBehaviour>())
             {
                 if (!b.started || b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
                 if (Method(b.GetType(), message) == null) continue;
