@@ -164,7 +164,7 @@ namespace UnityEngine
         {
             Vector3 start = transform.position;
             transform.position += motion;
-            CollisionFlags flags = Physics.Resolve(this, transform, c => c.transform.IsChildOf(transform) || c.attachedRigidbody != null && c.attachedRigidbody == attachedRigidbody, null);
+            CollisionFlags flags = Physics.Resolve(Physics.Colliders(), this, transform, c => c.transform.IsChildOf(transform) || c.attachedRigidbody != null && c.attachedRigidbody == attachedRigidbody, null);
             velocity = Time.deltaTime > 0f ? (transform.position - start) / Time.deltaTime : Vector3.zero;
             isGrounded = (flags & CollisionFlags.Below) != 0;
             return flags;

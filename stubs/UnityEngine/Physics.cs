@@ -179,20 +179,20 @@ namespace UnityEngine
             return true;
         }
 
-        static List<Collider> Colliders() { return Host.Active<Collider>().FindAll(c => c.enabled); }
+        internal static List<Collider> Colliders() { return Host.Active<Collider>().FindAll(c => c.enabled); }
 
         #endregion
 
         #region Step
 
-        // Pushes a box belonging to body (or to the object mover) out of every solid collider.
-        internal static CollisionFlags Resolve(Collider own, Transform mover, Func<Collider, bool> isOwn, Action<Collider, Vector3> touched)
+        // Pushes own (and the object mover) out of every solid collider of the given list.
+        internal static CollisionFlags Resolve(List<Collider> colliders, Collider own, Transform mover, Func<Collider, bool> isOwn, Action<Collider, Vector3> touched)
         {
             CollisionFlags flags = CollisionFlags.None;
             for (int pass = 0; pass < 3; pass++)
             {
                 bool moved = false;
-                foreach (Collider other in Colliders())
+                foreach (Collider other in colliders)
                 {
                     if (other.isTrigger || isOwn(other) || ignored[own.gameObject.layer, other.gameObject.layer]) continue;
                     if (!own.GetBox(out Box a) || !other.GetBox(out Box b) || !Overlap(a, b, out Vector3 n, out float depth)) continue;
@@ -221,7 +221,7 @@ namespace UnityEngine
                 foreach (Collider own in all.FindAll(c => c.attachedRigidbody == rb))
                 {
                     if (!own.isTrigger)
-                        Resolve(own, rb.transform, c => c.attachedRigidbody == rb, (other, n) =>
+                        Resolve(all, own, rb.transform, c => c.attachedRigidbody == rb, (other, n) =>
                         {
                             float into = Vector3.Dot(rb.velocity, n);
                             if (into < 0f) rb.velocity -= n * into;
