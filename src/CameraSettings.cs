@@ -28,6 +28,7 @@ public class CameraSettings : MonoBehaviour {
 		CameraController.Instance.curDistance = camera_StartingDistance;
 		CameraController.Instance.desiredDistance = camera_StartingDistance;
 		CameraController.Instance.startDistance = camera_StartingDistance;
+		CameraController.Instance.Reset();
 		
 	}
 	

@@ -783,9 +783,9 @@ public class Menu : MonoBehaviour
                                                                           new UnityEngine.Vector3(curPos.position.x + this.dropInPositionModifier.x,
                                                                                                   curPos.position.y + this.dropInPositionModifier.y,
                                                                                                   curPos.position.z + this.dropInPositionModifier.z),
-                                                                          new UnityEngine.Vector3(curPos.rotation.x + this.dropInRotationModifier.x,
-                                                                                                  curPos.rotation.y + this.dropInRotationModifier.y,
-                                                                                                  curPos.rotation.z + this.dropInRotationModifier.z));
+                                                                          new UnityEngine.Vector3(curPos.eulerAngles.x + this.dropInRotationModifier.x,
+                                                                                                  curPos.eulerAngles.y + this.dropInRotationModifier.y,
+                                                                                                  curPos.eulerAngles.z + this.dropInRotationModifier.z));
                             }
                         }
                         break;
@@ -853,9 +853,7 @@ public class Menu : MonoBehaviour
                                                                             UnityEngine.Mathf.Lerp(540.0F, this.sacredGeometry_ImageRect.yMin, factor),
                                                                             UnityEngine.Mathf.Lerp(0.0F, this.sacredGeometry_ImageRect.width, factor),
                                                                             UnityEngine.Mathf.Lerp(0.0F, this.sacredGeometry_ImageRect.height, factor));
-                // Time.deltaTime is scaled by Time.timeScale. While the menu has play paused at
-                // 0.00001, the pop-up therefore advances very slowly.
-                time += UnityEngine.Time.deltaTime;
+                time += UnityEngine.Time.unscaledDeltaTime;
                 yield return new UnityEngine.WaitForEndOfFrame();
             }
             // After the loop, factor stopped short of 1, so the rect is snapped to the exact
@@ -873,7 +871,7 @@ public class Menu : MonoBehaviour
                                                                             UnityEngine.Mathf.Lerp(this.sacredGeometry_ImageRect.yMin, 540.0F, factor),
                                                                             UnityEngine.Mathf.Lerp(this.sacredGeometry_ImageRect.width, 0.0F, factor),
                                                                             UnityEngine.Mathf.Lerp(this.sacredGeometry_ImageRect.height, 0.0F, factor));
-                time += UnityEngine.Time.deltaTime;
+                time += UnityEngine.Time.unscaledDeltaTime;
                 yield return new UnityEngine.WaitForEndOfFrame();
             }
             // The gallery flag is cleared only after the shrink, so OnGUI keeps drawing the image

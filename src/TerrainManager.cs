@@ -476,6 +476,8 @@ public class TreeManager : MonoBehaviour
 								// regenerates when next in range.
 								curChunk.chunkEnabled = false;
 								curChunk.chunkGenerated = false;
+								curChunk.curLoadedPosition_X = curChunk.imagePosition_X;
+								curChunk.curLoadedPosition_Y = curChunk.imagePosition_Y;
 							
 								StartCoroutine(freeUpTrees(curChunk));
 							}

@@ -5,7 +5,7 @@ namespace UnityEngine
     public static class Time
     {
         static double now, fixedNow, levelStart;
-        static float frameDelta;
+        static float frameDelta, realFrameDelta;
         static bool inFixedStep;
 
         public static float timeScale = 1f;
@@ -13,12 +13,13 @@ namespace UnityEngine
 
         public static float time { get { return (float)(inFixedStep ? fixedNow : now); } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta; } }
+        public static float unscaledDeltaTime { get { return realFrameDelta; } }
         public static float timeSinceLevelLoad { get { return (float)((inFixedStep ? fixedNow : now) - levelStart); } }
 
         internal static void Reset()
         {
             now = fixedNow = levelStart = 0;
-            frameDelta = 0f;
+            frameDelta = realFrameDelta = 0f;
             inFixedStep = false;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
@@ -28,6 +29,7 @@ namespace UnityEngine
 
         internal static void BeginFrame(float realDelta)
         {
+            realFrameDelta = realDelta;
             frameDelta = realDelta * timeScale;
             now += frameDelta;
         }
