@@ -110,7 +110,7 @@ public static class Scenes
         new GameObject("Whistler_web").AddComponent<Whistler_web>();
 
         Place("Fish", new Vector3(-50, 6, -50), Vector3.one).AddComponent<FishMovements>().maxDist = 5;
-        Place("God", Vector3.zero, Vector3.one);
+        Child(camera, "God", Vector3.zero);
         Place("Clouds", new Vector3(0, 300, 0), Vector3.one).AddComponent<SurroundClouds>();
     }
 
@@ -220,6 +220,7 @@ public static class Scenes
         GameObject sled = Prefab(name, "Player_Bobsled", PlayerLayer);
         sled.AddComponent<Rigidbody>().mass = 30;
         sled.AddComponent<BoxCollider>().size = new Vector3(1.5f, 1, 4);
+        sled.AddComponent<AudioSource>().volume = 0f;
         Controls(sled, AvatarType.Bobsled);
         var run = sled.AddComponent<bobsled>();
         GameObject left = Child(sled, "FrontLeftWheel", new Vector3(-0.6f, -0.5f, 1.5f));
@@ -249,6 +250,7 @@ public static class Scenes
     {
         GameObject jake = Prefab("Snowboard (Jake)", "Player_Skier", PlayerLayer);
         jake.AddComponent<Rigidbody>();
+        jake.AddComponent<AudioSource>().volume = 0f;
         var capsule = jake.AddComponent<CapsuleCollider>();
         capsule.radius = 0.4f;
         capsule.height = 1.8f;
@@ -270,6 +272,7 @@ public static class Scenes
     {
         GameObject sally = Prefab("Snowboard (Sally)", "Player_Skier", PlayerLayer);
         sally.AddComponent<Rigidbody>().isKinematic = true;
+        sally.AddComponent<AudioSource>().volume = 0f;
         Controls(sally, AvatarType.Skier);
         sally.AddComponent<Animation>();
         GameObject skeleton = Child(sally, "Skeleton", new Vector3(-0.1f, 0.3f, 0.25f));
@@ -307,6 +310,7 @@ public static class Scenes
         body.radius = 0.4f;
         body.height = 2;
         rider.AddComponent<Rigidbody>().isKinematic = true;
+        rider.AddComponent<AudioSource>().volume = 0f;
         Controls(rider, AvatarType.Skier);
         rider.AddComponent<Animation>();
         Child(rider, "Sport04", Vector3.zero);
