@@ -155,7 +155,9 @@ namespace UnityEngine
 
         internal override bool GetBox(out Box box)
         {
-            box = LocalBox(center, new Vector3(2f * radius, Mathf.Max(height, 2f * radius), 2f * radius));
+            // The controller stays upright whatever its transform's rotation.
+            box = new Box(transform.position + Vector3.Scale(center, transform.lossyScale), Quaternion.identity,
+                          Vector3.Scale(new Vector3(2f * radius, Mathf.Max(height, 2f * radius), 2f * radius), transform.lossyScale));
             return true;
         }
 

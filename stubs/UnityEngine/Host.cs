@@ -190,7 +190,7 @@ namespace UnityEngine
             foreach (MonoBehaviour b in Active<MonoBehaviour>())
             {
                 if (!b.started || b.destroyed || !b.enabled || !b.gameObject.activeInHierarchy) continue;
-                if (Method(b.GetType(), message) == null) continue;
+                if (Method(b.GetType(), message, null) == null) continue;
                 if (message == "OnGUI") GUI.BeginCall();
                 Send(b, message, null);
             }
@@ -208,14 +208,18 @@ namespace UnityEngine
             Send(b, "Awake", null);
         }
 
-        static MethodInfo Method(Type type, string name)
+        // Of the methods of that name, one whose parameter takes the argument, or one with none
+        // (preferred when there is no argument).
+        static MethodInfo Method(Type type, string name, object arg)
         {
-            string key = type.FullName + ":" + name;
+            string key = type.FullName + ":" + name + ":" + arg?.GetType().FullName;
             if (!methods.TryGetValue(key, out MethodInfo m))
             {
                 for (Type t = type; m == null && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                         .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
+                         .Where(x => x.Name == name && (x.GetParameters().Length == 0 || x.GetParameters().Length == 1 && (arg == null || x.GetParameters()[0].ParameterType.IsInstanceOfType(arg))))
+                         .OrderBy(x => x.GetParameters().Length == (arg == null ? 0 : 1) ? 0 : 1)
+                         .FirstOrDefault();
                 methods[key] = m;
             }
             return m;
@@ -224,7 +228,7 @@ namespace UnityEngine
         // Calls a message by name, private ones too; a returned IEnumerator runs as a coroutine.
         internal static bool Send(MonoBehaviour b, string name, object arg)
         {
-            MethodInfo m = Method(b.GetType(), name);
+            MethodInfo m = Method(b.GetType(), name, arg);
             if (m == null) return false;
             try
             {
