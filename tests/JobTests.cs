@@ -117,6 +117,9 @@ public class JobTests : GameTest
         Click(909, 734);
         Assert.Equal("Snowboard (Sally)(Clone)", Avatar.name);
         Assert.False(Drew("menu_avatars"));
+        Frames(10);
+        Assert.Null(Find("Intro"));
+        Assert.NotNull(Find("IntroText(Clone)"));
     }
 
     [Fact]
@@ -161,6 +164,11 @@ public class JobTests : GameTest
         Send("Menu", "ToggleSacredGeometryMenu");
         Frames(20);
         Assert.False(Drew("sacred_geometry_1"));
+        Press("Menu Button");
+        MenuPage(global::MenuPage.SacredGeometry);
+        Frames(13);
+        Assert.Equal(new Rect(0, 275, 1920, 600), Drawn("sacred_geometry_1").rect);
+        Assert.True(Drew("gallery_next"));
     }
 
     [Fact]
@@ -168,10 +176,12 @@ public class JobTests : GameTest
     {
         Play();
         Vector3 heli = Avatar.transform.position;
+        Avatar.transform.rotation = Quaternion.Euler(0, 40, 0);
         Press("Menu Button");
         MouseDown(325, 320);
         Assert.Equal("Snowboard (Jake)(Clone)", Avatar.name);
         Near(heli + new Vector3(0, -1, 0), Avatar.transform.position);
+        Near(new Vector3(0, 40, 0), Avatar.transform.eulerAngles);
         MouseUp();
         Assert.Equal(1f, Time.timeScale);
         Frames(140);
@@ -232,6 +242,11 @@ public class JobTests : GameTest
         Host.SetAxis("Mouse ScrollWheel", -1);
         Frames(30);
         Near(40, camera.desiredDistance);
+        Host.SetAxis("Mouse ScrollWheel", 0);
+        Press("5");
+        Frames(5);
+        Assert.Equal((7f, 7f), (camera.curDistance, camera.desiredDistance));
+        Press("1");
         Host.SetAxis("Mouse ScrollWheel", 1);
         Frames(30);
         Near(20, camera.desiredDistance);
@@ -520,8 +535,9 @@ public class JobTests : GameTest
         Assert.True(now != start);
         Assert.Equal(start.y, now.y);
         Assert.True(new Vector2(now.x - start.x, now.z - start.z).magnitude <= 5.01f);
-        Find("God").transform.position = new Vector3(12, 40, -7);
-        Frames(1);
-        Assert.Equal(new Vector3(12, 300, -7), Position("Clouds"));
+        Avatar.transform.position = new Vector3(400, 60, 250);
+        Frames(100);
+        Vector3 camera = Camera.main.transform.position;
+        Near(new Vector3(camera.x, 300, camera.z), Position("Clouds"), 0.1f);
     }
 }

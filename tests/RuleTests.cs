@@ -163,6 +163,9 @@ public class RuleTests : GameTest
         Frames(20);
         Assert.DoesNotContain(data.treeChunks, c => c.chunkEnabled || c.spawnedTrees.Count > 0);
         Assert.True(Drew("Total Spawned Trees: 0"));
+        Avatar.transform.position = new Vector3(0, 60, -100);
+        Frames(50);
+        Assert.Contains(data.treeChunks, c => c.chunkEnabled && c.spawnedTrees.Count > 0);
     }
 
     [Fact]
