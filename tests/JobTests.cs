@@ -81,6 +81,8 @@ public class JobTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Drew("menu_map"));
         Assert.All(tiles, t => Assert.False(t.activeSelf));
+        Press("Menu Button");
+        Assert.All(tiles, t => Assert.True(t.activeSelf));
         UILabel label = Find("SceneLabel").GetComponent<UILabel>();
         Assert.Equal("Whistler1", label.text);
         Assert.Equal(new Color(0.2f, 0.6f, 1f), label.color);
@@ -92,6 +94,7 @@ public class JobTests : GameTest
     {
         Play();
         Press("Menu Button");
+        Avatar.GetComponent<Rigidbody>().velocity = new Vector3(3, 0, 5);
         Click(960, 560);
         Near(Position("Lodge") + Vector3.up * 100, Avatar.transform.position);
         Assert.Equal(Vector3.zero, Avatar.GetComponent<Rigidbody>().velocity);
@@ -141,6 +144,9 @@ public class JobTests : GameTest
         Play();
         Press("Menu Button");
         MenuPage(global::MenuPage.Links);
+        Click(1082, 315);
+        Assert.True(Printed("OpenURL: https://example.com/resort"));
+        Assert.False(Printed("snow-report"));
         Click(1082, 395);
         Assert.True(Printed("OpenURL: https://example.com/snow-report"));
     }
@@ -271,6 +277,9 @@ public class JobTests : GameTest
         Assert.True(velocity.y > 0 && Vector3.Dot(velocity, Avatar.transform.forward) > 0 && Vector3.Dot(velocity, Avatar.transform.right) > 0);
         Assert.True(Avatar.transform.eulerAngles.y > 10);
         Assert.True(rotor.rotateSpeedY > 740);
+        Find("Helicopter").GetComponent<helicopter>().throttleSpeed = 100;
+        Frames(30);
+        Near(720 * (0.4f * 0.4f * 5 + 1), rotor.rotateSpeedY, 0.1f);
         Transform body = Find("Helicopter").transform;
         Assert.True(Mathf.DeltaAngle(0, body.eulerAngles.z) < -5 && Mathf.DeltaAngle(0, body.eulerAngles.x) > 2);
     }
@@ -316,7 +325,7 @@ public class JobTests : GameTest
         float speed = body.velocity.magnitude;
         Frames(1);
         Near(speed / 35, body.drag, 0.001f);
-        Assert.Matches(@"^00:00\.[0-9]{2}$", run.currentTimeText);
+        Assert.Equal("00:00.42", run.currentTimeText);
         Host.SetAxis("Horizontal_chopper", 0);
         MouseDown(76, 913);
         Frames(1);
@@ -434,9 +443,13 @@ public class JobTests : GameTest
         float y = rider.transform.position.y;
         Press("Jump");
         Assert.True(rider.transform.position.y > y && control.IsJumping());
-        Assert.NotNull(Field<AnimationState>(rider.GetComponent<snowboardControlAnimation>(), "lastJump"));
+        AnimationState jump = Field<AnimationState>(rider.GetComponent<snowboardControlAnimation>(), "lastJump");
+        jump.time = 0.7f; // past landBounceTime while airborne: the pose is held until the landing
+        Frames(1);
+        Assert.Equal(0f, jump.speed);
         Frames(60);
         Assert.False(control.IsJumping());
+        Assert.Equal(1f, jump.speed);
         Press("F");
         Assert.Equal(snowboardControl.MODE_WALKING, control.SNOWBOARD_MODE);
         Vector3 start = rider.transform.position, ahead = Camera.main.transform.forward;
@@ -457,16 +470,28 @@ public class JobTests : GameTest
         GUIController controls = Avatar.GetComponent<GUIController>();
         Assert.True(Drew("60.00 Feet") && Drew("0.00 M/HR"));
         Assert.Equal(new Rect(12.5f, 375, 128, 128), Drawn("controls_move").rect);
-        MouseDown(76, 419);
+        void Readout(string unit)
+        {
+            MouseDown(76, 419);
+            Frames(30);
+            float speed = Avatar.GetComponent<Rigidbody>().velocity.magnitude;
+            Assert.True(speed > 0.1f && Drew((speed * 3.6f).ToString("0.00") + unit), speed + unit);
+        }
+        Readout(" M/HR");
         Assert.Equal(1f, controls.input_Vertical);
         MouseUp();
-        Assert.True(controls.input_Vertical < 1f && controls.input_Vertical > 0.9f);
-        Frames(40);
+        Near(0.98f, controls.input_Vertical, 0.0001f);
+        Frames(10);
+        Near(0.78f, controls.input_Vertical, 0.0001f);
+        Frames(30);
         Assert.Equal(0f, controls.input_Vertical);
         Press("5");
         Frames(20);
         Assert.True(Drew("0.00 KMH"));
+        Readout(" KMH");
+        MouseUp();
         Press("2");
+        Readout(" KMH");
         Assert.True(Drew("Timer") && Drew(Avatar.GetComponent<bobsled>().currentTimeText));
     }
 
