@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Scenes
 {
-    public const int PlayerLayer = 9;
+    public const int PlayerLayer = 8;
 
     // The project's layer table, the display the game runs on, and the two scenes.
     public static void Register()

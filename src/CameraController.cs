@@ -87,7 +87,7 @@ public class CameraController : MonoBehaviour {
 	// initialization
 	void Start () {
 		
-		player = LayerMask.NameToLayer("Player");
+		player = ~(1 << LayerMask.NameToLayer("Player"));
 		
 		definePresets();																// defining camera presets
 		

@@ -430,9 +430,7 @@ public class CharController : MonoBehaviour
 		
 		a.y += 2.5f;
 		
-		// The int layer index is passed as the layerMask argument, so it is used as a bit mask
-		// rather than as a layer number.
-		if(Physics.Linecast(a,  b, out hit, playerLayerIndex)){
+		if(Physics.Linecast(a,  b, out hit, ~(1 << playerLayerIndex))){
 			Debug.DrawLine(a, hit.point, Color.green);
 			dist = hit.distance;
 		}
@@ -440,7 +438,7 @@ public class CharController : MonoBehaviour
 			a = snowboard_FrontPoint.position;
 			b = new Vector3(snowboard_FrontPoint.position.x,-10000,snowboard_FrontPoint.position.z);
 			
-			if(Physics.Linecast(a,  b, out hit, playerLayerIndex)){
+			if(Physics.Linecast(a,  b, out hit, ~(1 << playerLayerIndex))){
 				Debug.DrawLine(a, hit.point, Color.green);
 				if(hit.distance < dist){
 					dist = hit.distance;
@@ -450,7 +448,7 @@ public class CharController : MonoBehaviour
 			a = snowboard_RearPoint.position;
 			b = new Vector3(snowboard_RearPoint.position.x,-10000,snowboard_RearPoint.position.z);
 			
-			if(Physics.Linecast(a,  b, out hit, playerLayerIndex)){
+			if(Physics.Linecast(a,  b, out hit, ~(1 << playerLayerIndex))){
 				Debug.DrawLine(a, hit.point, Color.green);
 				if(hit.distance < dist){
 					dist = hit.distance;
@@ -474,7 +472,7 @@ public class CharController : MonoBehaviour
 		RaycastHit hit;
 		
 		
-		if(Physics.Linecast(a,  b, out hit, playerLayerIndex)){
+		if(Physics.Linecast(a,  b, out hit, ~(1 << playerLayerIndex))){
 			Debug.DrawLine(a, hit.point, Color.green);
 			return hit.distance;
 		}else{

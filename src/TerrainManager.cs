@@ -511,7 +511,7 @@ public class TreeManager : MonoBehaviour
 		
 		RaycastHit theInfo;
 		
-		if(Physics.Linecast(distanceVector0, distanceVector1, out theInfo, playerLayerIndex))
+		if(Physics.Linecast(distanceVector0, distanceVector1, out theInfo, ~(1 << playerLayerIndex)))
 		{
 			return theInfo.distance;
 		}
