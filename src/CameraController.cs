@@ -429,8 +429,9 @@ public class CameraController : MonoBehaviour {
 				}
 			} else {
 				// Once the check limit is reached, the camera jumps to the nearest hit distance,
-				// measured from the raised ray origin, minus the near clip plane.
-				curDistance = distanceFromOccluded - Camera.main.nearClipPlane;
+				// measured from the raised ray origin, minus the near clip plane, and no nearer
+				// than the same 0.25 floor.
+				curDistance = Mathf.Max(distanceFromOccluded - Camera.main.nearClipPlane, .25f);
 			}
 			// desiredDistance follows the shortened distance so SmoothDamp does not pull back out.
 			// preOccludedDistance keeps the player's zoom for a later restore.

@@ -259,9 +259,9 @@ public class CharController : MonoBehaviour
 				
 			}
 			
-			// At or below 10 units/s, holding back while not jumping freezes the body fully; any
-			// other frame restores rotation-only constraints so it can move again.
-			if(GetComponent<Rigidbody>().velocity.magnitude <= 10.0f && curVertical < -0.1f && !isJumping){
+			// At or below 10 units/s, holding back on the ground while not jumping freezes the body
+			// fully; any other frame restores rotation-only constraints so it can move again.
+			if(GetComponent<Rigidbody>().velocity.magnitude <= 10.0f && curVertical < -0.1f && !isJumping && isGrounded){
 				
 				
 				GetComponent<Rigidbody>().velocity = Vector3.zero;

@@ -410,10 +410,10 @@ public class GUIController : MonoBehaviour
 
                 GUILayout.BeginArea(adjElevationRect);
                 GUILayout.Label("Elevation", guiStyle_Elevation);
-                // The distance between the two points is |(y − start)·elevation_Variable − start|.
-                // With start 0 this is height × elevation_Variable. For example, y=120 gives
+                // The distance between the two points is |(y − start)·elevation_Variable|. With
+                // start 0 this is height × elevation_Variable. For example, y=120 gives
                 // "120.00 Feet".
-                GUILayout.Label(Vector3.Distance(new Vector3(transform.position.x, elevation_StartPoint, transform.position.z),
+                GUILayout.Label(Vector3.Distance(new Vector3(transform.position.x, 0, transform.position.z),
                                                  new Vector3(transform.position.x, (transform.position.y - elevation_StartPoint) * elevation_Variable, transform.position.z)).ToString("0.00") + " Feet",
                                                  guiStyle_Elevation);
                 GUILayout.EndArea();
@@ -472,13 +472,12 @@ public class GUIController : MonoBehaviour
     void setupGUIStyles()
     {
         guiStyle_Elevation = new GUIStyle();
-        // The text colour is only applied when a font is set. Otherwise the default GUIStyle
-        // colour is used.
+        // The font is only applied when one is set. The text colour is applied either way.
         if (font_Elevation != null)
         {
             guiStyle_Elevation.font = font_Elevation;
-            guiStyle_Elevation.normal.textColor = fontColor_Elevation;
         }
+        guiStyle_Elevation.normal.textColor = fontColor_Elevation;
         guiStyle_Elevation.fontSize = fontSize_Elevation;
         guiStyle_Elevation.alignment = TextAnchor.MiddleCenter;
 
@@ -486,8 +485,8 @@ public class GUIController : MonoBehaviour
         if (font_Speed != null)
         {
             guiStyle_Speed.font = font_Speed;
-            guiStyle_Speed.normal.textColor = fontColor_Speed;
         }
+        guiStyle_Speed.normal.textColor = fontColor_Speed;
         guiStyle_Speed.fontSize = fontSize_Speed;
         guiStyle_Speed.alignment = TextAnchor.MiddleCenter;
 
@@ -495,8 +494,8 @@ public class GUIController : MonoBehaviour
         if (font_Timer != null)
         {
             guiStyle_Timer.font = font_Timer;
-            guiStyle_Timer.normal.textColor = fontColor_Timer;
         }
+        guiStyle_Timer.normal.textColor = fontColor_Timer;
         guiStyle_Timer.fontSize = fontSize_Timer;
         guiStyle_Timer.alignment = TextAnchor.MiddleCenter;
     }

@@ -101,6 +101,7 @@ void Update(){
 		isBoarding = !isBoarding;
 		// Clearing the jump stops a half-finished jump carrying over into the new mode.
 		isJumping = false;
+		jumpStrength = 0;
 	}
 	
 	if(!isBoarding){

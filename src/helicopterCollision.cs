@@ -72,7 +72,7 @@ public class helicopterCollision : MonoBehaviour
 				// Parented so the fire follows the falling hull.
 				obj.transform.parent = this.transform;
 			}
-			transform.Find ("Helicopter").GetComponent<AudioSource> ().Stop ();
+			chopperScript.GetComponent<AudioSource> ().Stop ();
 
 			GameObject crashText = new GameObject ("crashText");
 			crashText.transform.position = new Vector3 (.5f, .4f, 15f);

@@ -199,7 +199,7 @@ public class snowboardControl : MonoBehaviour {
 			f = movement_momentum.magnitude;
 			// Momentum above 60 is pulled back toward 60 gradually rather than cut.
 			if(f > 60){
-				f = Mathf.Lerp(60, f, 0.3f * Time.deltaTime);
+				f = Mathf.Lerp(f, 60, 0.3f * Time.deltaTime);
 				movement_momentum = movement_momentum.normalized * f;
 			}
 		

@@ -90,19 +90,18 @@ public class snowboardControlAnimation : MonoBehaviour {
 				if(from_lastforward < 1){
 					GetComponent<Animation>().CrossFade("walk");
 					if(snowboardController.inputY > 0){
-						// Speed is tied to frame time, so playback rate changes with frame rate.
-						GetComponent<Animation>()["walk"].speed =50 *  Time.deltaTime;
+						GetComponent<Animation>()["walk"].speed =1;
 					}else{
-						GetComponent<Animation>()["walk"].speed =-50 *  Time.deltaTime;
+						GetComponent<Animation>()["walk"].speed =-1;
 					}
 					// Writes back to the controller: walk and run switch the movement mode too.
 					snowboardController.SNOWBOARD_MODE = snowboardControl.MODE_WALKING;
 				}else{
 					GetComponent<Animation>().CrossFade("run");
 					if(snowboardController.inputY > 0){
-						GetComponent<Animation>()["run"].speed =50 *  Time.deltaTime;
+						GetComponent<Animation>()["run"].speed =1;
 					}else{
-						GetComponent<Animation>()["run"].speed =-50 *  Time.deltaTime;
+						GetComponent<Animation>()["run"].speed =-1;
 					}
 					snowboardController.SNOWBOARD_MODE = snowboardControl.MODE_RUNING;
 				}

@@ -289,6 +289,7 @@ public class JobTests : GameTest
     {
         Play();
         GameObject heli = Avatar;
+        heli.GetComponent<helicopterCollision>().bodyParts.Add(Find("Helicopter"));
         heli.transform.position = new Vector3(0, 60, 40);
         heli.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 15);
         Frames(30);
@@ -296,7 +297,7 @@ public class JobTests : GameTest
         Assert.Null(heli.GetComponentInChildren<helicopter>());
         Assert.Null(heli.GetComponent<helicopterCollision>());
         Assert.True(heli.GetComponent<Rigidbody>().useGravity);
-        foreach (string part in new[] { "main_Rotor", "tail_Rotor", "Skids" })
+        foreach (string part in new[] { "main_Rotor", "tail_Rotor", "Skids", "Helicopter" })
         {
             GameObject loose = Find(part);
             Assert.Null(loose.transform.parent);
@@ -469,6 +470,9 @@ public class JobTests : GameTest
         Play();
         GUIController controls = Avatar.GetComponent<GUIController>();
         Assert.True(Drew("60.00 Feet") && Drew("0.00 M/HR"));
+        controls.elevation_StartPoint = 10;
+        Frames(1);
+        Assert.True(Drew("50.00 Feet"));
         Assert.Equal(new Rect(12.5f, 375, 128, 128), Drawn("controls_move").rect);
         void Readout(string unit)
         {
