@@ -46,9 +46,8 @@ public class FishMovements : MonoBehaviour
         Debug.Log("Collision");
         foreach (ContactPoint contact in collision.contacts)
         {
-            // The target is computed around the world origin, not startingPoint. Only the last
-            // contact counts.
-            rndShift = maxDist * contact.normal;
+            // The target is computed around startingPoint. Only the last contact counts.
+            rndShift = startingPoint + maxDist * contact.normal;
             rndShift.y = startingPoint.y;
         }
     }

@@ -67,14 +67,16 @@ public class StreetViewObject : MonoBehaviour
 
 		if (avatarDistance < scale_MinDistance) {
 			scalableObject.transform.localScale = scale_Start;
+			scalableObject.transform.position = position_Start;
 		} else if (avatarDistance > scale_MinDistance && avatarDistance < scale_MaxDistance) {
-			// Distance 135 with the defaults gives 125 / 250 = 0.5, halfway between start and
+			// Distance 130 with the defaults gives 120 / 240 = 0.5, halfway between start and
 			// maximum.
-			curScale = (avatarDistance - scale_MinDistance) / scale_MaxDistance;
+			curScale = (avatarDistance - scale_MinDistance) / (scale_MaxDistance - scale_MinDistance);
 			scalableObject.transform.localScale = Vector3.Lerp (scale_Start, scale_Maximum, curScale);
 			scalableObject.transform.position = Vector3.Lerp (position_Start, position_Scaled, curScale);
 		} else {
 			scalableObject.transform.localScale = scale_Maximum;
+			scalableObject.transform.position = position_Scaled;
 		}
 	}
 

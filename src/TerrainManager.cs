@@ -536,11 +536,18 @@ public class TreeManager : MonoBehaviour
 		// Wait maintains circular buffer
 		yield return 0;
 		
-		// Returned trees keep their current position and parent.
+		// Returned trees keep their current position and parent, and leave their tree group.
 		for(int i=0; i<chunk.spawnedTrees.Count; i++)
 		{
 			spawnedTreeCount--;
 			availableTrees.Add(chunk.spawnedTrees[i]);
+			for(int j=0; j<terrainData.Count; j++)
+			{
+				for(int k=0; k<terrainData[j].treeGroups.Count; k++)
+				{
+					terrainData[j].treeGroups[k].trees.Remove(chunk.spawnedTrees[i]);
+				}
+			}
 		}
 		
 		chunk.spawnedTrees.Clear();
@@ -746,7 +753,7 @@ public class TreeManager : MonoBehaviour
 						new Vector3(textureXPos, 0f, textureZPos);
 					
 					chunk.chunkCenter =  
-						new Vector3(chunk.chunkPosition.x + (xChunkSize * 0.5f), 0f, chunk.chunkPosition.z + (zChunkSize * 0.5f));
+						new Vector3(chunk.chunkPosition.x + (xChunkSize * pixelXSize * 0.5f), 0f, chunk.chunkPosition.z + (zChunkSize * pixelZSize * 0.5f));
 					
 					data.treeChunks.Add(chunk);
 				}
@@ -1015,14 +1022,14 @@ public class TreeManager : MonoBehaviour
 			{
 				// An index outside the array throws, and the catch retries at the unjittered
 				// cursor.
-				c = data.treeMapColors[(zPos * data.treeMap.height) + xPos];
+				c = data.treeMapColors[(zPos * data.treeMap.width) + xPos];
 			}
 			catch
 			{
 				zPos = chunk.curLoadedPosition_Y;
 				xPos = chunk.curLoadedPosition_X;
 				
-				c = data.treeMapColors[(zPos * data.treeMap.height) + xPos];
+				c = data.treeMapColors[(zPos * data.treeMap.width) + xPos];
 			}
 			
 			// Determine what the colors mean by this formula. 33.333 comes from 100% / 3

@@ -532,7 +532,7 @@ public class JobTests : GameTest
         Play();
         Avatar.transform.position = new Vector3(0, 60, -75);
         Frames(10);
-        float f = (Vector3.Distance(Avatar.transform.position, Position("StreetViewSign")) - 10) / 250;
+        float f = (Vector3.Distance(Avatar.transform.position, Position("StreetViewSign")) - 10) / 240;
         Near(Vector3.one * Mathf.Lerp(1, 25, f), Find("StreetViewSign").transform.localScale);
         Near(Mathf.Lerp(5.5f, 17.5f, f), Position("StreetViewSign").y);
         Avatar.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 10);
@@ -548,7 +548,7 @@ public class JobTests : GameTest
         List<TreeInstance> placed = data.treeChunks.SelectMany(c => c.spawnedTrees).ToList();
         Assert.NotEmpty(placed);
         Assert.All(placed, t => Near(5.1f, t.treeObject.transform.position.y));
-        Assert.All(placed, t => Assert.True(Mathf.Abs(t.treeObject.transform.position.x) < 1000 && Mathf.Abs(t.treeObject.transform.position.z) < 1000));
+        Assert.All(placed, t => Assert.True(Mathf.Abs(t.treeObject.transform.position.x) <= 1000 && Mathf.Abs(t.treeObject.transform.position.z) <= 1000));
         Assert.Equal(data.terrain.transform, placed[0].treeObject.transform.parent.parent);
         Assert.True(Drew("Total Spawned Trees: " + placed.Count));
         Assert.True(Drew("Total Available Trees: 60"));
@@ -564,6 +564,13 @@ public class JobTests : GameTest
         Assert.True(now != start);
         Assert.Equal(start.y, now.y);
         Assert.True(new Vector2(now.x - start.x, now.z - start.z).magnitude <= 5.01f);
+        FishMovements fish = Find("Fish").GetComponent<FishMovements>();
+        fish.gameObject.AddComponent<BoxCollider>();
+        fish.gameObject.AddComponent<Rigidbody>().useGravity = false;
+        new GameObject("Rock").AddComponent<BoxCollider>().transform.position = now + new Vector3(0.5f, 0, 0);
+        Frames(2);
+        Assert.True(Printed("Collision"));
+        Near(start + new Vector3(-5, 0, 0), fish.rndShift, 0.1f);
         Avatar.transform.position = new Vector3(400, 60, 250);
         Frames(100);
         Vector3 camera = Camera.main.transform.position;

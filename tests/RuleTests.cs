@@ -81,9 +81,11 @@ public class RuleTests : GameTest
         Avatar.transform.position = sign.position + new Vector3(0, 0, 300);
         Frames(1);
         Assert.Equal(new Vector3(25, 25, 25), sign.localScale);
+        Near(17.5f, sign.position.y);
         Avatar.transform.position = sign.position + new Vector3(0, 0, 8);
         Frames(1);
         Assert.Equal(Vector3.one, sign.localScale);
+        Near(5.5f, sign.position.y);
         Vector3 inside = Position("StreetView"), outside = inside + new Vector3(0, 0, -40);
         Avatar.transform.position = inside;
         Frames(1);
