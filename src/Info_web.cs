@@ -17,33 +17,34 @@ public class Info_web : MonoBehaviour {
 		switch (val)
 		{
 		case "You Here 1":
-			// Every entry opens the same page, through JavaScript in the hosting web page only.
-			gotoWebPage("window.open('http://www.norderel.com')");
+			// Every entry opens the same page: through the hosting page's JavaScript in a web build,
+			// through the system URL handler elsewhere.
+			gotoWebPage("http://www.norderel.com");
 			break; 
 			
 		case "You Here 2":
 				
-			gotoWebPage("window.open('http://www.norderel.com')");
+			gotoWebPage("http://www.norderel.com");
 			break; 
 			
 		case "You Here 3":
 				
-			gotoWebPage("window.open('http://www.norderel.com')");
+			gotoWebPage("http://www.norderel.com");
 			break;
 			
 		case "You Here 4":
 				
-			gotoWebPage("window.open('http://www.norderel.com')");
+			gotoWebPage("http://www.norderel.com");
 			break; 
 			
 		case "You Here 5":
 				
-			gotoWebPage("window.open('http://www.norderel.com')");
+			gotoWebPage("http://www.norderel.com");
 			break; 
 			
 		case "You Here 6":
 				
-			gotoWebPage("window.open('http://www.norderel.com')");
+			gotoWebPage("http://www.norderel.com");
 			break; 
 			
 		default:
@@ -52,6 +53,10 @@ public class Info_web : MonoBehaviour {
 	}
 	
 	void gotoWebPage(String pageName) {
-		Application.ExternalEval(pageName);
+		if(Application.isWebPlayer){
+			Application.ExternalEval("window.open('" + pageName + "')");
+		}else{
+			Application.OpenURL(pageName);
+		}
 	}
 }

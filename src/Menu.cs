@@ -103,8 +103,8 @@ public class Menu : MonoBehaviour
 
     void OpenAvatarMenu()
     {
-        // When the menu is open, this only clears the flag. It does not restore the time scale or
-        // hide the avatar selection objects the way toggleMenu does.
+        // When the menu is open, this closes it the way toggleMenu does. Opening only sets the
+        // flag and shows the avatar page.
         if (menuIsOpen == false)
         {
             menuIsOpen = true;
@@ -112,7 +112,7 @@ public class Menu : MonoBehaviour
         }
         else
         {
-            menuIsOpen = false;
+            toggleMenu(false);
         }
     }
 
@@ -132,7 +132,7 @@ public class Menu : MonoBehaviour
             Resolution[] resolutions = new Resolution[]{new Resolution{width = 640, height = 480}, 
                                                         new Resolution{width = 800, height = 600}, 
                                                         new Resolution{width = 1024, height = 768}, 
-                                                        new Resolution{width = 1280, height = 1040}, 
+                                                        new Resolution{width = 1280, height = 1024}, 
                                                         new Resolution{width = 1600, height = 1200}, 
                                                         new Resolution{width = 1920, height = 1200}};
 
@@ -422,7 +422,7 @@ public class Menu : MonoBehaviour
                     switchResolution(2);
                 }
                 #endregion
-                #region Button 4 (1280x1040)
+                #region Button 4 (1280x1024)
                 resolutionButton = new UnityEngine.Rect(1195, 275, 450, 40);
                 UnityEngine.Rect res4_resRect = new UnityEngine.Rect(resolutionButton.x * curResolutionFactor.x,
                                                             resolutionButton.y * curResolutionFactor.y,
@@ -616,7 +616,7 @@ public class Menu : MonoBehaviour
                     }
                 case 3:
                     {
-                        Screen.SetResolution(1280, 1040, Screen.fullScreen);
+                        Screen.SetResolution(1280, 1024, Screen.fullScreen);
                         break;
                     }
                 case 4:

@@ -48,9 +48,9 @@ public class selection : MonoBehaviour
 
     void Update()
     {
-        // Key "1" selects index 0, "2" selects index 1, and so on. From ten avatars upward the key
-        // string becomes two characters.
-        for (int i = 0; i < avatars.Count; i++)
+        // Key "1" selects index 0, "2" selects index 1, and so on. Only the first nine avatars
+        // have a number key, since "10" is no key name.
+        for (int i = 0; i < avatars.Count && i < 9; i++)
         {
             if (Input.GetKeyDown((i + 1).ToString()))
             {
@@ -251,8 +251,11 @@ public class selection : MonoBehaviour
         if (currentAvatar)
         {
             // The old avatar is kept for dropInDestroyDelay seconds rather than destroyed at once.
-            // If another drop-in arrives before then, the earlier old avatar is no longer tracked
-            // and will not be destroyed here.
+            // If another drop-in arrives before then, the earlier old avatar is destroyed now.
+            if (oldAvatar)
+            {
+                Destroy(oldAvatar);
+            }
             oldAvatar = currentAvatar;
             destroyAvatarTime = Time.time + dropInDestroyDelay;
             destroyAvatarAfterDelay = true;

@@ -83,6 +83,10 @@ public class JobTests : GameTest
         Assert.All(tiles, t => Assert.False(t.activeSelf));
         Press("Menu Button");
         Assert.All(tiles, t => Assert.True(t.activeSelf));
+        Send("Menu", "OpenAvatarMenu");
+        Frames(1);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.All(tiles, t => Assert.False(t.activeSelf));
         UILabel label = Find("SceneLabel").GetComponent<UILabel>();
         Assert.Equal("Whistler1", label.text);
         Assert.Equal(new Color(0.2f, 0.6f, 1f), label.color);
@@ -128,6 +132,7 @@ public class JobTests : GameTest
     [Fact]
     public void J07_VideoPageSetsAReportedResolution()
     {
+        Host.SetResolutions(new Resolution { width = 800, height = 600 }, new Resolution { width = 1280, height = 1024 });
         Play();
         Press("Menu Button");
         MenuPage(global::MenuPage.Video);
@@ -136,6 +141,11 @@ public class JobTests : GameTest
         Assert.True(Printed("SetResolution: 800x600"));
         Assert.Equal(800, Screen.width);
         Assert.Equal(1f, Time.timeScale);
+        Host.SetScreen(1920, 1080);
+        Press("Menu Button");
+        MenuPage(global::MenuPage.Video);
+        Click(1420, 295);
+        Assert.True(Printed("SetResolution: 1280x1024"));
     }
 
     [Fact]
@@ -181,6 +191,7 @@ public class JobTests : GameTest
     public void J10_FlyDropInBackAndQuit()
     {
         Play();
+        selection.Instance.avatars.AddRange(selection.Instance.avatars.Take(3));
         Vector3 heli = Avatar.transform.position;
         Avatar.transform.rotation = Quaternion.Euler(0, 40, 0);
         Press("Menu Button");

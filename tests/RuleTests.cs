@@ -56,7 +56,7 @@ public class RuleTests : GameTest
         Play();
         var lists = new[]
         {
-            ("Info_web", "You Here 2", "ExternalEval: window.open('http://www.norderel.com')"),
+            ("Info_web", "You Here 2", "OpenURL: http://www.norderel.com"),
             ("Maps_web", "Village", "OpenURL: http://www.aspenchamber.org/how-to-get-here/maps/"),
             ("Norderel_web", "Contact", "OpenURL: http://www.norderel.com/Contact_NordeRel.htm"),
             ("Sponsors_web", "Your Site 5", "OpenURL: http://www.instantstreetview.com/2nd08uz130nplz125zrhz4p"),

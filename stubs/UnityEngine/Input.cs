@@ -70,7 +70,7 @@ namespace UnityEngine
         {
             if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
             KeyCode key;
-            return Enum.TryParse(name.Replace(" ", ""), true, out key) ? key : KeyCode.None;
+            return Enum.TryParse(name.Replace(" ", ""), true, out key) && Enum.IsDefined(typeof(KeyCode), key) ? key : KeyCode.None;
         }
 
         public static float GetAxis(string axisName)
@@ -86,7 +86,13 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return keysNow.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysNow.Contains(key) && !keysBefore.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !keysNow.Contains(key) && keysBefore.Contains(key); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(ToKey(name)); }
+        // As in the engine, a name that is no key throws.
+        public static bool GetKeyDown(string name)
+        {
+            KeyCode key = ToKey(name);
+            if (key == KeyCode.None) throw new ArgumentException("Input Key named: " + name + " is unknown");
+            return GetKeyDown(key);
+        }
         public static bool GetMouseButton(int button) { return mouseNow[button]; }
         public static bool GetMouseButtonDown(int button) { return mouseNow[button] && !mouseBefore[button]; }
     }
