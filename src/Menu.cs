@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Spline; 
 
 public class Menu : MonoBehaviour
 {
@@ -98,7 +97,7 @@ public class Menu : MonoBehaviour
 
     void OnClick()
     {
-        toggleMenu(menuIsOpen == true ? false : true);
+        toggleMenu(!menuIsOpen);
     }
 
     void OpenAvatarMenu()
@@ -221,7 +220,7 @@ public class Menu : MonoBehaviour
         // always starts on the map page.
         for (int i = 0; i < showMenuSelection.Length; ++i)
             showMenuSelection[i] = false;
-        showMenuSelection[0] = true;
+        showMenuSelection[(int)MenuPage.Map] = true;
 
         // Avatar selection objects are active only while the menu is open.
         toggleAvatarSelectionState(open);
@@ -265,7 +264,7 @@ public class Menu : MonoBehaviour
                                                             this.buttonBoxWidth.yMin * this.curResolutionFactor.y,
                                                             this.buttonBoxWidth.width * this.curResolutionFactor.x,
                                                             this.buttonBoxWidth.height * this.curResolutionFactor.y);
-            GUILayout.BeginArea(new UnityEngine.Rect(mb_box));
+            GUILayout.BeginArea(mb_box);
             GUILayout.BeginVertical();
             foreach (MenuButton button in this.menuButtons)
             {
@@ -304,7 +303,7 @@ public class Menu : MonoBehaviour
             GUILayout.EndVertical();
             GUILayout.EndArea();
             #region Map Menu Selection
-            if (this.showMenuSelection[0] == true)
+            if (this.showMenuSelection[(int)MenuPage.Map] == true)
             {
                 foreach (MenuButton button in this.mapButtons)
                 {
@@ -333,7 +332,7 @@ public class Menu : MonoBehaviour
             }
             #endregion
             #region Avatar Menu Selection
-            else if (this.showMenuSelection[3] == true)
+            else if (this.showMenuSelection[(int)MenuPage.Avatars] == true)
             {
                 GUILayout.BeginArea(content_BorderBoxAdjusted);
                 linksScrollView = GUILayout.BeginScrollView(linksScrollView);
@@ -384,7 +383,7 @@ public class Menu : MonoBehaviour
             }
             #endregion
             #region Resolution Menu Selection
-            else if (this.showMenuSelection[4] == true)
+            else if (this.showMenuSelection[(int)MenuPage.Video] == true)
             {
                 #region Button 1 (640x480)
                 UnityEngine.Rect resolutionButton = new UnityEngine.Rect(625, 275, 450, 40);
@@ -459,7 +458,7 @@ public class Menu : MonoBehaviour
             }
             #endregion
             #region Links menu Selection
-            else if (this.showMenuSelection[9] == true)
+            else if (this.showMenuSelection[(int)MenuPage.Links] == true)
             {
                 GUILayout.BeginArea(this.content_BorderBoxAdjusted);
                 this.linksScrollView = GUILayout.BeginScrollView(this.linksScrollView);
@@ -495,7 +494,7 @@ public class Menu : MonoBehaviour
                 }
                 GUILayout.EndScrollView();
                 GUILayout.EndArea();
-            }   // END IF showMenuSelection[9]
+            }   // END IF showMenuSelection[(int)MenuPage.Links]
             #endregion
 
         }   // END IF menuIsOpen
@@ -511,7 +510,7 @@ public class Menu : MonoBehaviour
 
         // This is checked outside the menuIsOpen branch, so the gallery image still draws while
         // the menu is closed or the error popup is showing.
-        if (this.showMenuSelection[13] == true)
+        if (this.showMenuSelection[(int)MenuPage.SacredGeometry] == true)
         {
             // This indexes sacredGeometryImages, so the array needs at least one image whenever
             // the gallery is shown.
@@ -537,7 +536,7 @@ public class Menu : MonoBehaviour
                     }
                 }
             }
-        }   // END IF showMenuSelection[13]
+        }   // END IF showMenuSelection[(int)MenuPage.SacredGeometry]
     }
 
     void ProcessMenuButtonClick(MenuButton button)
@@ -656,52 +655,52 @@ public class Menu : MonoBehaviour
     }
 
     /// <summary>
-    /// Ids 0 to 2, and any id without its own case, get the map texture.
+    /// Map, Fly and DropIn, and any id without its own case, get the map texture.
     /// </summary>
     UnityEngine.Texture2D getTextureByID(int id)
     {
         switch (id)
         {
-            case 0:
-            case 1:
-            case 2:
+            case (int)MenuPage.Map:
+            case (int)MenuPage.Fly:
+            case (int)MenuPage.DropIn:
             default:
                 {
                     return this.menuTexture_Map;
                 }
-            case 3:
+            case (int)MenuPage.Avatars:
                 {
                     return this.menuTexture_Avatars;
                 }
-            case 4:
+            case (int)MenuPage.Video:
                 {
                     return this.menuTexture_Video;
                 }
-            case 5:
+            case (int)MenuPage.Audio:
                 {
                     return this.menuTexture_Audio;
                 }
-            case 6:
+            case (int)MenuPage.Save:
                 {
                     return this.menuTexture_Save;
                 }
-            case 7:
+            case (int)MenuPage.Load:
                 {
                     return this.menuTexture_Load;
                 }
-            case 8:
+            case (int)MenuPage.Keys:
                 {
                     return this.menuTexture_Keys;
                 }
-            case 9:
+            case (int)MenuPage.Links:
                 {
                     return this.menuTexture_Links;
                 }
-            case 10:
+            case (int)MenuPage.Help:
                 {
                     return this.menuTexture_Help;
                 }
-            case 13:
+            case (int)MenuPage.SacredGeometry:
                 {
                     return this.menuTexture_SacredGeometry;
                 }
@@ -815,7 +814,7 @@ public class Menu : MonoBehaviour
             // This is a toggle. If the gallery is already shown, this call animates it closed.
             if (mp == MenuPage.SacredGeometry)
             {
-                if (this.showMenuSelection[13] == true)
+                if (this.showMenuSelection[(int)MenuPage.SacredGeometry] == true)
                 {
                     this.StartCoroutine(this.DoSacredGeometryPopUp(false));
                 }
@@ -842,7 +841,7 @@ public class Menu : MonoBehaviour
         {
             this.sacredGeometry_CurrentImage = 0;
             this.sacredGeometry_ImageRectCurrent = new UnityEngine.Rect();
-            this.showMenuSelection[13] = true;
+            this.showMenuSelection[(int)MenuPage.SacredGeometry] = true;
             while (time < this.sacredGeometry_PopUpDelay)
             {
                 factor = time / this.sacredGeometry_PopUpDelay;
@@ -876,7 +875,7 @@ public class Menu : MonoBehaviour
             }
             // The gallery flag is cleared only after the shrink, so OnGUI keeps drawing the image
             // while it collapses.
-            this.showMenuSelection[13] = false;
+            this.showMenuSelection[(int)MenuPage.SacredGeometry] = false;
         }
     }
 
