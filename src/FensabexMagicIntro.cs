@@ -38,7 +38,7 @@ public class FensabexMagicIntro : MonoBehaviour
             {
                 // The first fading frame only fetches the source. Volume starts rising on the next
                 // frame, at 1 per second up to 1.
-                rotorSound = selection.Instance.currentAvatar.GetComponentInChildren<AudioSource>().GetComponent<AudioSource>();
+                rotorSound = selection.Instance.currentAvatar.GetComponentInChildren<AudioSource>();
             }
             else
             {
@@ -52,7 +52,7 @@ public class FensabexMagicIntro : MonoBehaviour
 
             if (Vector3.Distance(Camera.main.transform.position, selection.Instance.currentAvatar.transform.position) > 24)
             {
-                GameObject displayInstText = Instantiate(displayIntroText) as GameObject;
+                Instantiate(displayIntroText);
 				Destroy(gameObject);
             }
         }

@@ -61,7 +61,7 @@ void Start(){
 	snowTrail = snowParticleObject.GetComponent<ParticleEmitter>();
 	snowTrail.emit = false;
 	
-	trailRend = snowParticleObject.GetComponent("TrailRenderer") as TrailRenderer;
+	trailRend = snowParticleObject.GetComponent<TrailRenderer>();
 	trailRend.enabled = false;
 }
 

@@ -395,7 +395,7 @@ public class TreeManager : MonoBehaviour
 		yield return new WaitForFixedUpdate();
 		
 		// Get a random object from our tree prefab repository
-		GameObject treeObject = (GameObject)Instantiate(treePrefabs[UnityEngine.Random.Range(0, treePrefabs.Length)]);
+		GameObject treeObject = Instantiate(treePrefabs[UnityEngine.Random.Range(0, treePrefabs.Length)]);
 		
 		// Position it somewhere far far far away
 		treeObject.transform.position = new Vector3(-25000, -25000, -25000);
@@ -871,7 +871,7 @@ public class TreeManager : MonoBehaviour
 		}
 		
 		Debug.LogError("Could not find a tree map containing the name: " + textureName);
-		return null as Texture2D;
+		return null;
 	}
 	
 	

@@ -60,7 +60,7 @@ public class helicopter : controller
 		// becomes 20.
 		myThrottle = initialThrottle;
 		
-		myGameObject.GetComponent<Rigidbody>().isKinematic = false;
+		myRigidbody.isKinematic = false;
 
 	}
 	
@@ -90,8 +90,8 @@ public class helicopter : controller
 
 		// Rotor spin factor is 1 at minimum throttle. At maximum with the defaults it is 0.4 * 0.4
 		// * rotateMultiplier + 1, which is 0.16 * multiplier + 1.
-		rotScriptMain.rotateSpeedY = (((maxThrottle - minThrottle) / 100) * ((myThrottle - minThrottle) / 100) * rotScriptMain.rotateMultiplier + (1)) * rotScriptMain.setSpeedY; 
-		rotScriptTail.rotateSpeedX = (((maxThrottle - minThrottle) / 100) * ((myThrottle - minThrottle) / 100) * rotScriptTail.rotateMultiplier + (1)) * rotScriptTail.setSpeedX;
+		rotScriptMain.rotateSpeedY = (((maxThrottle - minThrottle) / 100) * ((myThrottle - minThrottle) / 100) * rotScriptMain.rotateMultiplier + 1) * rotScriptMain.setSpeedY; 
+		rotScriptTail.rotateSpeedX = (((maxThrottle - minThrottle) / 100) * ((myThrottle - minThrottle) / 100) * rotScriptTail.rotateMultiplier + 1) * rotScriptTail.setSpeedX;
 
 
 		// banking

@@ -5,7 +5,6 @@ public class helicopterCollision : MonoBehaviour
 {
 
 	helicopter chopperScript;
-	helicopterCollision chopperCollider;
 	Rigidbody chopperRigid;
 
 	public GameObject explosionFX;
@@ -22,7 +21,6 @@ public class helicopterCollision : MonoBehaviour
 		// Requires a child named "Helicopter".
 		chopperScript = transform.Find ("Helicopter").gameObject.GetComponent<helicopter> ();
 		chopperRigid = this.gameObject.GetComponent<Rigidbody> ();
-		chopperCollider = this.gameObject.GetComponent<helicopterCollision> ();
 	}
 	
 	void OnCollisionEnter (Collision collision)
@@ -67,8 +65,7 @@ public class helicopterCollision : MonoBehaviour
 			}
 			
 			if (fireFX) {
-				GameObject obj;
-				obj = Instantiate (fireFX, this.transform.position, Quaternion.identity) as GameObject;
+				GameObject obj = Instantiate (fireFX, this.transform.position, Quaternion.identity) as GameObject;
 				// Parented so the fire follows the falling hull.
 				obj.transform.parent = this.transform;
 			}
@@ -84,9 +81,7 @@ public class helicopterCollision : MonoBehaviour
 			txt.fontStyle = FontStyle.Bold;
 
 			// Removing this component makes the crash handling run only once.
-			Destroy (chopperCollider);
-		} else {
-			return;
+			Destroy (this);
 		}
 	}
 }
