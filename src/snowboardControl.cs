@@ -47,10 +47,10 @@ public class snowboardControl : MonoBehaviour {
 	private float nextFire =0;
 	private Vector3 last_transform =  Vector3.zero;
 
-	private GameObject go;
-	private GameObject go2;
-	private float fangle;
-	private float fangle2;
+	private GameObject board;
+	private GameObject riderModel;
+	private float facingFactor;
+	private float slideFacingAngle;
 	private Vector3 movement;
 	private Vector3 movement_sliding;
 	
@@ -58,16 +58,12 @@ public class snowboardControl : MonoBehaviour {
 	public float inputY = 0;
 	
 	public bool destroyed = false;
-	
-	private GameObject go10;
-	private GameObject go20;
-	private GameObject go30;
 	// Use this for initialization
 	void  Start (){
-		startuj();
+		initialize();
 	}
 	
-	void startuj(){
+	void initialize(){
 		if(destroyed)return;
 		this.controller = GetComponent<CharacterController>();
 		myTransform = transform;
@@ -76,18 +72,18 @@ public class snowboardControl : MonoBehaviour {
 		// Slightly under the slope limit so sliding starts before the controller refuses the
 		// slope.
 		slideLimit = controller.slopeLimit - .1f; 
-		go2 = GameObject.Find("Sport04");
-		go = GameObject.Find("Marmot_Snowboard");
+		riderModel = GameObject.Find("Sport04");
+		board = GameObject.Find("Marmot_Snowboard");
 	}
 	
 	void FixedUpdate (){
 		// Scene objects are searched again while missing, which also covers them being created
 		// after Start.
-		if(!go){
-			startuj();
+		if(!board){
+			initialize();
 		}
-		if(!go2){
-			startuj();
+		if(!riderModel){
+			initialize();
 		}
 		if(destroyed)return;
 		//Get input 
@@ -132,15 +128,13 @@ public class snowboardControl : MonoBehaviour {
 		}
 
 		Quaternion rot = Quaternion.LookRotation(movement_sliding.normalized);
-		Quaternion rot2 = go2.transform.rotation;
-		// fangle is 2 when both rotations match, 1 at 90 degrees apart and 0 when opposite.
-		fangle = 1-((Quaternion.Angle(rot,rot2) - 90) / 90);
-		fangle2 = Vector3.Angle(movement_sliding, transform.forward);
+		Quaternion rot2 = riderModel.transform.rotation;
+		// facingFactor is 2 when both rotations match, 1 at 90 degrees apart and 0 when opposite.
+		facingFactor = 1-((Quaternion.Angle(rot,rot2) - 90) / 90);
+		slideFacingAngle = Vector3.Angle(movement_sliding, transform.forward);
 
-		Vector3 xx = Vector3.zero;
 		// Capsule centre rises with slope: a 30 degree slope gives 1.08.
-		xx.Set(0,1.05f + angle / 1000,0);
-		controller.center = xx;
+		controller.center = new Vector3(0,1.05f + angle / 1000,0);
 	
 	}
 		
@@ -167,8 +161,7 @@ public class snowboardControl : MonoBehaviour {
 
 		movement = Vector3.zero;
 		movement_sliding = Vector3.zero;
-		Vector3 movement_vertical = Vector3.zero;
-		movement_vertical.Set(0,verticalSpeed,0);
+		Vector3 movement_vertical = new Vector3(0,verticalSpeed,0);
 		if(SNOWBOARD_MODE == snowboardControl.MODE_SLIDING){
 			movement = movement_momentum + moveDirection2 * moveSpeed + movement_vertical;
 
@@ -178,7 +171,7 @@ public class snowboardControl : MonoBehaviour {
 			movement_sliding.Set(nrm.x,-nrm.y,nrm.z);
 
 			Vector3.OrthoNormalize(ref nrm, ref movement_sliding);
-			movement_sliding *= slideSpeed * fangle;
+			movement_sliding *= slideSpeed * facingFactor;
 			movement += movement_sliding;
 
 			float f = 0.2f;
@@ -186,7 +179,7 @@ public class snowboardControl : MonoBehaviour {
 			// between frames.
 			movement_momentum += movement * f * Time.deltaTime;
 
-			float m_angle = angle * (fangle - 0.5f);
+			float m_angle = angle * (facingFactor - 0.5f);
 			if(m_angle < 0)m_angle = 0;
 			if(m_angle > 60)m_angle = 60;
 			momentum_angle = Mathf.Lerp(momentum_angle , m_angle,  ((50 - angle) / 100) * Time.deltaTime);
@@ -223,7 +216,7 @@ public class snowboardControl : MonoBehaviour {
          	transform.rotation =  Quaternion.Lerp(transform.rotation , transform2, 9 * Time.deltaTime); 
 
 
-			if(fangle2 > 15 && player_control && player_speed > 10){
+			if(slideFacingAngle > 15 && player_control && player_speed > 10){
 
 				movement_vertical = transform.localEulerAngles;
 
@@ -261,13 +254,12 @@ public class snowboardControl : MonoBehaviour {
 		if(destroyed)return;
 		Transform cameraTransform = Camera.main.transform;
 
-		// Camera forward flattened to the ground; left is its horizontal perpendicular.
-		Vector3 right = cameraTransform.TransformDirection(Vector3.forward);
-			right.y = 0;
-			right = right.normalized;
+		// Camera forward flattened to the ground; right is its horizontal perpendicular.
+		Vector3 forward = cameraTransform.TransformDirection(Vector3.forward);
+			forward.y = 0;
+			forward = forward.normalized;
 
-			Vector3 left = Vector3.zero;
-			left.Set(right.z,0, -right.x);
+			Vector3 right = new Vector3(forward.z,0, -forward.x);
 
 		Vector3 targetDirection = Vector3.zero;
 		Vector3 targetDirection2 = Vector3.zero;
@@ -276,20 +268,20 @@ public class snowboardControl : MonoBehaviour {
 			float a = player_speed / 3;
 			// Steering gain a is in 1..20, reached at player_speed 3 and 60.
 			a = Mathf.Clamp(a, 1,20);
-			// Forward input only pushes downhill when fangle is above 0.5; below that it reverses.
-			float b = Mathf.Clamp(a * 2 * (fangle - 0.5f) , -10,10);
+			// Forward input only pushes downhill when facingFactor is above 0.5; below that it reverses.
+			float b = Mathf.Clamp(a * 2 * (facingFactor - 0.5f) , -10,10);
 
-			targetDirection = inputX * left * a  +
-			                 inputY * right * b;
+			targetDirection = inputX * right * a  +
+			                 inputY * forward * b;
 			targetDirection2 = targetDirection;
 	
 		}else if(SNOWBOARD_MODE ==  snowboardControl.MODE_WALKING ){
-			targetDirection = inputX * left * 2 + inputY * right;
+			targetDirection = inputX * right * 2 + inputY * forward;
 			
 
 			targetDirection2 = targetDirection;
 		}else{
-			targetDirection = inputX * left * 2 + inputY * right * 3;
+			targetDirection = inputX * right * 2 + inputY * forward * 3;
 			
 
 			targetDirection2 = targetDirection;
@@ -342,15 +334,14 @@ public class snowboardControl : MonoBehaviour {
 	
 	void  OnGUI (){
 		if(destroyed)return;
-		string fds = "ANGLE : " + angle + " : SPEED :" + player_speed + "MODE:";
+		string label = "ANGLE : " + angle + " : SPEED :" + player_speed + "MODE:";
 		if(SNOWBOARD_MODE == snowboardControl.MODE_WALKING){
-			fds += "WALKING";
+			label += "WALKING";
 		}else{
-			fds += "SLIDING";
+			label += "SLIDING";
 		}
-		GUI.Label (new Rect(10, 30, 600, 40), fds);
-		fds =  "SWITCH KEY 'F' TO CHANGE MODE" + fangle2;
-		GUI.Label (new Rect(10, 50, 600, 60), fds);
-		fds =  "SWITCH KEY 'F' TO CHANGE MODE";
+		GUI.Label (new Rect(10, 30, 600, 40), label);
+		label =  "SWITCH KEY 'F' TO CHANGE MODE" + slideFacingAngle;
+		GUI.Label (new Rect(10, 50, 600, 60), label);
 	}
 }

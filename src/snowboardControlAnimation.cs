@@ -13,13 +13,13 @@ public class snowboardControlAnimation : MonoBehaviour {
 	public float fireRate = 0.5f;
 
 	private float nextFire;
-	private float b2;
-	private float b1 = -999;
-	private float b3;
-	private float a1;
-	private float a2;
-	private float a3;
-	private float a4;
+	private float boardAngleY;
+	private float boardAngleX = -999;
+	private float boardAngleZ;
+	private float targetAngleX;
+	private float targetAngleY;
+	private float targetAngleZ;
+	private float particleValue;
 
 	private float lastforward = 0;
 	private float from_lastforward = 0;
@@ -28,54 +28,54 @@ public class snowboardControlAnimation : MonoBehaviour {
 	// Use this for initialization
 	private snowboardControl snowboardController;
 
-	private GameObject go;
-	private GameObject go2;
+	private GameObject board;
+	private GameObject snowPlane;
 	
 	void Start(){
 		 nextFire = Time.time + fireRate;
-		 // Random board angles around a base pose; b1..b3 smoothly follow a1..a3.
-		 a1 =Random.Range(-10,10) + 9.730537f;
-		 a2 = Random.Range(-10,10) -102.7912f;
-		a3 = Random.Range(-10,10) -260.0772f;
+		 // Random board angles around a base pose; the board angles smoothly follow the targets.
+		 targetAngleX =Random.Range(-10,10) + 9.730537f;
+		 targetAngleY = Random.Range(-10,10) -102.7912f;
+		targetAngleZ = Random.Range(-10,10) -260.0772f;
 
-		b1 = a1;
-		b2 = a2;
-		b3 = a3;
-		startuj();
+		boardAngleX = targetAngleX;
+		boardAngleY = targetAngleY;
+		boardAngleZ = targetAngleZ;
+		initialize();
 	}
 	
-	void startuj(){
+	void initialize(){
 		snowboardController = transform.GetComponent<snowboardControl>();
-		// go and go2 stay null if the controller is already destroyed.
+		// board and snowPlane stay null if the controller is already destroyed.
 		if(snowboardController.destroyed)return;
-		go = GameObject.Find("Marmot_Snowboard");
-		go.GetComponent<ParticleEmitter>().emit = false;
-		go2 = GameObject.Find("Plane");
-		if(go2){
-			go2.SetActive(false);
+		board = GameObject.Find("Marmot_Snowboard");
+		board.GetComponent<ParticleEmitter>().emit = false;
+		snowPlane = GameObject.Find("Plane");
+		if(snowPlane){
+			snowPlane.SetActive(false);
 		}
 	}
 
 	// Update is called once per frame
 	void Update () {
 		if(snowboardController.destroyed)return;
-		if(!go){
-			startuj();
+		if(!board){
+			initialize();
 		}
-		if(!go2){
-			startuj();
+		if(!snowPlane){
+			initialize();
 		}
 		if( snowboardController.SNOWBOARD_MODE == snowboardControl.MODE_WALKING || snowboardController.SNOWBOARD_MODE == snowboardControl.MODE_RUNING ){
 			if(Time.time > nextFire){
 				nextFire = Time.time + fireRate;
 				// New target angles every fireRate seconds give the carried board a slow wobble.
-				a1 =Random.Range(-5,5) + 9.730537f;
-				a2 = Random.Range(-5,5) -102.7912f;
-				a3 = Random.Range(-5,5) -260.0772f;
+				targetAngleX =Random.Range(-5,5) + 9.730537f;
+				targetAngleY = Random.Range(-5,5) -102.7912f;
+				targetAngleZ = Random.Range(-5,5) -260.0772f;
 			}
-			go.GetComponent<ParticleEmitter>().emit = false;
-			if(go2){
-				go2.SetActive(false);
+			board.GetComponent<ParticleEmitter>().emit = false;
+			if(snowPlane){
+				snowPlane.SetActive(false);
 			}
 
 			if( snowboardController.inputY <= 0){
@@ -105,66 +105,63 @@ public class snowboardControlAnimation : MonoBehaviour {
 					}
 					snowboardController.SNOWBOARD_MODE = snowboardControl.MODE_RUNING;
 				}
-				b1 = Mathf.Lerp(b1  ,a1, 0.5f * Time.deltaTime);
-				b2 = Mathf.Lerp(b2 ,a2, 0.5f * Time.deltaTime);
-				b3 = Mathf.Lerp(b3 ,a3,0.5f * Time.deltaTime);
+				boardAngleX = Mathf.Lerp(boardAngleX  ,targetAngleX, 0.5f * Time.deltaTime);
+				boardAngleY = Mathf.Lerp(boardAngleY ,targetAngleY, 0.5f * Time.deltaTime);
+				boardAngleZ = Mathf.Lerp(boardAngleZ ,targetAngleZ,0.5f * Time.deltaTime);
 
-				go.transform.localPosition = new Vector3(0.1943084f, 1.098686f, 0.05489223f);
+				board.transform.localPosition = new Vector3(0.1943084f, 1.098686f, 0.05489223f);
 				
-				go.transform.localEulerAngles = new Vector3(b1, b2, b3);
+				board.transform.localEulerAngles = new Vector3(boardAngleX, boardAngleY, boardAngleZ);
 			}else{
 				GetComponent<Animation>().CrossFade("idle");
-				b1 = Mathf.Lerp(b1  ,a1, 0.5f * Time.deltaTime);
-				b2 = Mathf.Lerp(b2 ,a2, 0.5f * Time.deltaTime);
-				b3 = Mathf.Lerp(b3 ,a3,0.5f * Time.deltaTime);
+				boardAngleX = Mathf.Lerp(boardAngleX  ,targetAngleX, 0.5f * Time.deltaTime);
+				boardAngleY = Mathf.Lerp(boardAngleY ,targetAngleY, 0.5f * Time.deltaTime);
+				boardAngleZ = Mathf.Lerp(boardAngleZ ,targetAngleZ,0.5f * Time.deltaTime);
 
-				go.transform.localPosition = new Vector3(0.1943084f, 1.098686f, 0.05489223f);
+				board.transform.localPosition = new Vector3(0.1943084f, 1.098686f, 0.05489223f);
 
-				go.transform.localEulerAngles = new Vector3(b1, b2, b3);
+				board.transform.localEulerAngles = new Vector3(boardAngleX, boardAngleY, boardAngleZ);
 			}
 		}else{
-			go.GetComponent<ParticleEmitter>().emit = true;
+			board.GetComponent<ParticleEmitter>().emit = true;
 
 			if(snowboardController.player_speed > 5){
-				go.GetComponent<ParticleEmitter>().emit = true;
-				Vector3 t = Vector3.zero;
+				board.GetComponent<ParticleEmitter>().emit = true;
 				
-				a4 = snowboardController.player_speed / 5;
-				t.Set(0,a4,0);
-				go.GetComponent<ParticleEmitter>().worldVelocity = t;
+				particleValue = snowboardController.player_speed / 5;
+				board.GetComponent<ParticleEmitter>().worldVelocity = new Vector3(0,particleValue,0);
 
-				t.Set(5,a4,5);
-				go.GetComponent<ParticleEmitter>().rndVelocity = t;
+				board.GetComponent<ParticleEmitter>().rndVelocity = new Vector3(5,particleValue,5);
 
-				a4 = Mathf.Clamp( snowboardController.player_speed * 3 + 30,50,250);
+				particleValue = Mathf.Clamp( snowboardController.player_speed * 3 + 30,50,250);
 				// This value is replaced by the next assignment.
-				go.GetComponent<ParticleEmitter>().maxEmission = a4;
+				board.GetComponent<ParticleEmitter>().maxEmission = particleValue;
 
-				a4 =  Mathf.Clamp( snowboardController.player_speed / 10,0,100);
+				particleValue =  Mathf.Clamp( snowboardController.player_speed / 10,0,100);
 				// player_speed 20 gives maxEmission 200.
-				go.GetComponent<ParticleEmitter>().maxEmission =a4 * 100;
+				board.GetComponent<ParticleEmitter>().maxEmission =particleValue * 100;
 
-				if(go2){
-					go2.SetActive(true);
+				if(snowPlane){
+					snowPlane.SetActive(true);
 				}
 			}else{
-				go.GetComponent<ParticleEmitter>().emit = false;
-				if(go2){
-					go2.SetActive(false);
+				board.GetComponent<ParticleEmitter>().emit = false;
+				if(snowPlane){
+					snowPlane.SetActive(false);
 				}
 			}
 			if(snowboardController.player_steered){
 				GetComponent<Animation>().CrossFade("snowboard");
 
-				go.transform.localPosition = new Vector3(-0.1351718f , 0.06153564f , 0.04295919f );
+				board.transform.localPosition = new Vector3(-0.1351718f , 0.06153564f , 0.04295919f );
 				
-				go.transform.localEulerAngles = new Vector3(-89.99998f  ,  -3.711746f, 0.000f);
+				board.transform.localEulerAngles = new Vector3(-89.99998f  ,  -3.711746f, 0.000f);
 			}else{
 				GetComponent<Animation>().CrossFade("idle");
 
-				go.transform.localPosition = new Vector3(-0.1892609f , 0.06100922f, 0.2903187f);
+				board.transform.localPosition = new Vector3(-0.1892609f , 0.06100922f, 0.2903187f);
 				
-				go.transform.localEulerAngles = new Vector3(-89.99998f  ,   -450.783f  , 0.000f);
+				board.transform.localEulerAngles = new Vector3(-89.99998f  ,   -450.783f  , 0.000f);
 			}
 		}
 		
