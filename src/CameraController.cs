@@ -74,7 +74,7 @@ public class CameraController : MonoBehaviour {
 	public float currentHeight = 0f;													// continuosly recalculated height
 	public float wantedHeight = 0f;														// continuosly recalculated height
 	
-	LayerMask player;
+	LayerMask allButPlayer;
 	Vector3 position = new Vector3();													// position construction vars
 	Vector3 desiredPosition = new Vector3();											// next position to reach - to construct the viewport math
 	CameraSettings cSettings;															// reference to CameraSettings
@@ -87,7 +87,7 @@ public class CameraController : MonoBehaviour {
 	// initialization
 	void Start () {
 		
-		player = ~(1 << LayerMask.NameToLayer("Player"));
+		allButPlayer = ~(1 << LayerMask.NameToLayer("Player"));
 		
 		definePresets();																// defining camera presets
 		
@@ -395,8 +395,7 @@ public class CameraController : MonoBehaviour {
 		Quaternion currentRotation = Quaternion.Euler (0, currentYawRotationAngle, 0);
 		
 		// position construction
-		Vector3 position = new Vector3();
-		position = TargetLookAt.position;
+		Vector3 position = TargetLookAt.position;
 		
 		// The distance is applied on the horizontal plane only, because the height is replaced
 		// with currentHeight just below.
@@ -455,7 +454,7 @@ public class CameraController : MonoBehaviour {
 		// forward.
 		Helper.ClipPlanePoints clipPlanePoints = Helper.ClipPlaneAtNear(to); // construct the camera axis and points
 		
-		if (Physics.Linecast(from, clipPlanePoints.UpperLeft, out hit, player)) {
+		if (Physics.Linecast(from, clipPlanePoints.UpperLeft, out hit, allButPlayer)) {
 			Debug.DrawLine(from, hit.point, Color.red); // draw the casting line
 			distance = hit.distance; // if it hits something zoom in
 		} else {
@@ -463,7 +462,7 @@ public class CameraController : MonoBehaviour {
 		}
 		
 		// LowerLeft
-		if (Physics.Linecast(from, clipPlanePoints.LowerLeft, out hit, player)) {
+		if (Physics.Linecast(from, clipPlanePoints.LowerLeft, out hit, allButPlayer)) {
 			Debug.DrawLine(from, hit.point, Color.red);
 			// The -1 test is needed because no real hit distance is smaller than -1.
 			if (hit.distance < distance || distance == -1) {
@@ -474,7 +473,7 @@ public class CameraController : MonoBehaviour {
 		}
 		
 		//UpperRight
-		if (Physics.Linecast(from, clipPlanePoints.UpperRight, out hit, player)) {
+		if (Physics.Linecast(from, clipPlanePoints.UpperRight, out hit, allButPlayer)) {
 			Debug.DrawLine(from, hit.point, Color.red);
 			if (hit.distance < distance || distance == -1) {
 				distance = hit.distance;
@@ -484,7 +483,7 @@ public class CameraController : MonoBehaviour {
 		}
 		
 		//LowerRight
-		if (Physics.Linecast(from, clipPlanePoints.LowerRight, out hit, player)) {
+		if (Physics.Linecast(from, clipPlanePoints.LowerRight, out hit, allButPlayer)) {
 			Debug.DrawLine(from, hit.point, Color.red);
 			if (hit.distance < distance || distance == -1) {
 				distance = hit.distance;
@@ -494,7 +493,7 @@ public class CameraController : MonoBehaviour {
 		}
 		
 		// Final detection
-		if (Physics.Linecast(from, to + (transform.forward * -GetComponent<Camera>().nearClipPlane), out hit, player)) {
+		if (Physics.Linecast(from, to + (transform.forward * -GetComponent<Camera>().nearClipPlane), out hit, allButPlayer)) {
 			Debug.DrawLine(from, hit.point, Color.red);
 			
 			if (hit.distance < distance || distance == -1) {

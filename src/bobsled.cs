@@ -26,11 +26,11 @@ public class bobsled : controller
 	/// </summary>
 	private string FormatSeconds(float elapsed)
 	{
-		int l_Centiseconds = (int)(elapsed * 100);
+		int centiseconds = (int)(elapsed * 100);
 
-		int hundredths = (l_Centiseconds % 100);
-		int elapsedSeconds = l_Centiseconds / 100 % 60;
-		int elapsedMinutes = l_Centiseconds / 100 / 60;
+		int hundredths = centiseconds % 100;
+		int elapsedSeconds = centiseconds / 100 % 60;
+		int elapsedMinutes = centiseconds / 100 / 60;
 
 		return string.Format("{0:00}:{1:00}.{2:00}", elapsedMinutes, elapsedSeconds, hundredths);
 	}
