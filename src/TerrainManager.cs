@@ -162,7 +162,7 @@ public class TreeManager : MonoBehaviour
 	private Rect playerHeightRect = new Rect(10, 150, 300, 25);
 	private Rect spawnedTreeCountRect = new Rect(10, 170, 300, 25);
 	private Rect availableTreeCountRect = new Rect(10, 190, 300, 25);
-	private Rect tbcRect = new Rect(10, 210, 300, 25);
+	private Rect treesProcessingRect = new Rect(10, 210, 300, 25);
 	private Rect fpsRect = new Rect(10, 240, 300, 25);
 	
 	// Private tree management
@@ -306,7 +306,7 @@ public class TreeManager : MonoBehaviour
 			GUI.Label(playerHeightRect, "Avatar Height: " + curPlayerHeight.ToString("0.00") + "m");
 			GUI.Label(spawnedTreeCountRect, "Total Spawned Trees: " + spawnedTreeCount);
 			GUI.Label(availableTreeCountRect, "Total Available Trees: " + availableTrees.Count);
-			GUI.Label(tbcRect, "Trees processing: " + creatingTrees);
+			GUI.Label(treesProcessingRect, "Trees processing: " + creatingTrees);
 			GUI.Label(fpsRect, "Current FPS: " + currentFramesPerSecond.ToString("0.00"));
 		}
 		
